@@ -1,0 +1,6 @@
+namespace BizRepLauncher
+{
+    public partial class App
+    {
+    }
+}
