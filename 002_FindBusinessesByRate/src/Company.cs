@@ -11,11 +11,13 @@ namespace FindBusinessesByRate
     public class Company
     {
         [FieldOrder(1)]
+        [FieldQuoted(QuoteMode.OptionalForBoth)]
 
         public string Name { get; set; }
         [FieldOrder(2)]
         public string Phone { get; set; }
         [FieldOrder(3)]
+        [FieldQuoted(QuoteMode.OptionalForBoth)]
 
         public string Address { get; set; }
         [FieldOrder(4)]
